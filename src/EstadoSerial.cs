@@ -1,0 +1,4 @@
+namespace Evveto.Licencias.Dominio
+{
+	public enum EstadoSerial { None = 0, Generado = 1, Pendiente = 2, Nulo = 3 }
+}
