@@ -205,11 +205,11 @@ namespace Evveto.Licencias.Dominio.Datos
     {
       List<SqlParameter> parameters = new List<SqlParameter>();
 
-      // Encrypts only one field: the identification if it is not empty, otherwise the description.
+      // Encrypts each machine field that is not empty, the identification and the description.
       // The entity passed in is modified in place.
       if (!obj.equipoIdentificacion.Equals(""))
         obj.equipoIdentificacion = Cifrado.Encriptar(obj.equipoIdentificacion, Global.key);
-      else if (!obj.equipoDescripcion.Equals(""))
+      if (!obj.equipoDescripcion.Equals(""))
         obj.equipoDescripcion = Cifrado.Encriptar(obj.equipoDescripcion, Global.key);
 
       parameters.Add(new SqlParameter("serialCodigo", obj.serialCodigo));
