@@ -211,10 +211,8 @@ static class Program
       object valor = LeerValor(l, out tipo);
       if (i == 0)
         sentencia = (string)valor;
-      else if (valor == DBNull.Value)
-        parametros.Add(new NpgsqlParameter(nombre, valor));
-      else if (i > 1)
-        parametros.Add(new NpgsqlParameter(nombre, tipo) { Value = valor });
+      else if (i > 1) // a NULL goes untyped: PostgreSQL gives it the type its place needs, as SQL Server converts it
+        parametros.Add(valor == DBNull.Value ? new NpgsqlParameter(nombre, valor) : new NpgsqlParameter(nombre, tipo) { Value = valor });
     }
     Ejecutar(r, pg, sentencia, parametros);
   }
