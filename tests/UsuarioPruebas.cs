@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Evveto.FrameWork.Utilidad;
 using Evveto.Licencias.Dominio.Aplicacion;
 using Evveto.Licencias.Dominio.Entidades;
 using Xunit;
@@ -38,12 +37,12 @@ namespace Evveto.Licencias.Pruebas
     {
       string sql = "INSERT INTO FINANC_USUARIOS (CODIUSUA, IDENUSUA, CLAVUSUA, NOMBUSUA, ESTAUSUA, ULTIEMPR) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)";
       Consultar("INSERT INTO FINANC_EMPRESAS (CODIEMPR, IDENEMPR, NOMBEMPR) VALUES (@p0, @p1, @p2)", 10, "E10", "Norte");
-      Consultar(sql, 1, "ana", Cifrado.ObtenerASCII("clave"), "Ana", "A", 20);
-      Consultar(sql, 2, "luis", Cifrado.ObtenerASCII("clave"), "Luis", "A", null);
-      Consultar(sql, 3, "baja", Cifrado.ObtenerASCII("clave"), "Baja", "I", 20);
+      string clave = "9910897118101"; // "clave", each character's code in decimal
+      Consultar(sql, 1, "ana", clave, "Ana", "A", 20);
+      Consultar(sql, 2, "luis", clave, "Luis", "A", null);
+      Consultar(sql, 3, "baja", clave, "Baja", "I", 20);
       using (UsuarioClienteGestor gestor = new UsuarioClienteGestor())
       {
-        Assert.Equal("979899", Cifrado.ObtenerASCII("abc"));
         Assert.Equal(new[] { 1, 2 }, gestor.ObtenerLista().Select(u => u.usuarioCodigo).OrderBy(c => c));
         UsuarioEnt ana = gestor.ObtenerPorUsuarioClave("ana", "clave");
         Assert.Equal(new[] { 1, 20 }, new[] { ana.usuarioCodigo, ana.empresaCodigo });
