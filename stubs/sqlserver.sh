@@ -51,8 +51,8 @@ CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
 SQL
 fi
 
+dotnet build "$aqui/SqlServerStandIn" -nologo -v q >/dev/null
 if ! escucha; then
-  dotnet build "$aqui/SqlServerStandIn" -nologo -v q >/dev/null
   nohup dotnet "$dll" >"$aqui/SqlServerStandIn/bin/registro.log" 2>&1 &
   for _ in $(seq 60); do escucha && break; sleep 0.5; done
   escucha || { cat "$aqui/SqlServerStandIn/bin/registro.log"; exit 1; }
