@@ -18,8 +18,7 @@ namespace Evveto.FrameWork.BaseDeDatos
     /// </summary>
     protected int CrearNuevo(string sql, List<SqlParameter> parametros)
     {
-      object valor = Ejecutar(sql, parametros, true);
-      return valor == null || valor == DBNull.Value ? 0 : Convert.ToInt32(valor);
+      return Escalar(sql, parametros);
     }
 
     protected void Actualizar(string sql, List<SqlParameter> parametros)
@@ -42,8 +41,7 @@ namespace Evveto.FrameWork.BaseDeDatos
     /// </summary>
     protected string ProximaSecuenciaString(string tabla, string campo, int largo)
     {
-      object maximo = Ejecutar("SELECT MAX(CAST(" + campo + " AS INT)) FROM " + tabla, new List<SqlParameter>(), true);
-      int siguiente = (maximo == null || maximo == DBNull.Value ? 0 : Convert.ToInt32(maximo)) + 1;
+      int siguiente = Escalar("SELECT MAX(CAST(" + campo + " AS INT)) FROM " + tabla, new List<SqlParameter>()) + 1;
       return siguiente.ToString().PadLeft(largo, '0');
     }
 
@@ -63,6 +61,15 @@ namespace Evveto.FrameWork.BaseDeDatos
     {
       object valor = reader[campo];
       return valor == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(valor);
+    }
+
+    /// <summary>
+    /// The command's first value as int, 0 when it gives none or NULL.
+    /// </summary>
+    int Escalar(string sql, List<SqlParameter> parametros)
+    {
+      object valor = Ejecutar(sql, parametros, true);
+      return valor == null || valor == DBNull.Value ? 0 : Convert.ToInt32(valor);
     }
 
     /// <summary>
