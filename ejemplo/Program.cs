@@ -21,7 +21,7 @@ class Program
 
   static void Main()
   {
-    // The library's date literals are day/month.
+    // Dates as the library's Spanish users read them.
     CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("es-ES");
     Conexion conexion = new Conexion
     {

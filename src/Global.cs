@@ -45,7 +45,7 @@ namespace Evveto.Licencias.Dominio
     /// </summary>
     static bool FormaStringConexion()
     {
-      _conexionString = "Data Source=@servidor;Initial Catalog=@baseDeDatos;Persist Security Info=@seguridadIntegrada;User ID=@usuario;Password=@password;Encrypt=False";
+      _conexionString = "Data Source=@servidor;Initial Catalog=@baseDeDatos;Integrated Security=@seguridadIntegrada;User ID=@usuario;Password=@password;Encrypt=False";
       _conexionString = _conexionString.Replace("@servidor", informacionConexion.servidor);
       _conexionString = _conexionString.Replace("@baseDeDatos", informacionConexion.baseDeDatos);
       _conexionString = _conexionString.Replace("@usuario", informacionConexion.usuario);

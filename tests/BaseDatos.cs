@@ -16,12 +16,22 @@ namespace Evveto.Licencias.Pruebas
   static class Cultura
   {
     /// <summary>
-    /// The library's date literals are day/month, as on the Spanish systems it was written for.
+    /// The tests run under es-ES, as the library's Spanish users do.
     /// </summary>
     [ModuleInitializer]
     internal static void Iniciar()
     {
       CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+    }
+
+    /// <summary>
+    /// Runs accion under another culture, such as a month-first one, and goes back to es-ES.
+    /// </summary>
+    internal static void En(string nombre, Action accion)
+    {
+      CultureInfo.CurrentCulture = new CultureInfo(nombre);
+      try { accion(); }
+      finally { CultureInfo.CurrentCulture = new CultureInfo("es-ES"); }
     }
   }
 

@@ -35,15 +35,19 @@ namespace Evveto.Licencias.Pruebas
     }
 
     [Fact]
-    public void Sin_usuario_la_conexion_cambia_y_la_empresa_actual_se_mantiene()
+    public void Sin_usuario_la_conexion_cambia_con_su_seguridad_integrada_y_la_empresa_actual_se_mantiene()
     {
       Global.BuscaParametrosConexion(conexion, new UsuarioEnt { empresaCodigo = 3 });
       conexion.baseDeDatos = "otra";
+      conexion.seguridadIntegrada = true;
       Global.BuscaParametrosConexion(conexion, null);
 
       Assert.Equal(3, Global.empresaCodigoActual);
       Assert.Null(Global.currentUsuer);
-      Assert.Contains("Initial Catalog=otra", Global.conexionString);
+      SqlConnectionStringBuilder cadena = new SqlConnectionStringBuilder(Global.conexionString);
+      Assert.Equal("otra", cadena.InitialCatalog);
+      Assert.True(cadena.IntegratedSecurity);
+      Assert.False(cadena.PersistSecurityInfo);
     }
 
     [Fact]

@@ -50,7 +50,7 @@ namespace Evveto.Licencias.Pruebas
       serial.equipoIdentificacion = "PC-01";
       serial.equipoDescripcion = "Caja";
       serial.cantidadReAsignacion = 2;
-      gestor.Registrar(serial);
+      Cultura.En("en-US", () => gestor.Registrar(serial));
 
       SerialClienteEnt leido = gestor.ObtenerPorCodigo(5);
       Assert.Equal(new[] { "PC-01", "Caja" }, new[] { leido.equipoIdentificacion, leido.equipoDescripcion });

@@ -29,6 +29,7 @@ namespace Evveto.Licencias.Pruebas
       Assert.Equal(new[] { 2, 0 }, new[] { importados[0].cantidadReAsignacion, importados[1].cantidadReAsignacion });
       Assert.Equal(new DateTime(1899, 12, 30, 23, 0, 0), importados[0].fechaVencimiento);
       Assert.InRange(importados[1].fechaVencimiento, DateTime.Now.AddDays(30).AddMinutes(-1), DateTime.Now.AddDays(30));
+      Cultura.En("en-US", () => Assert.Equal(new DateTime(1899, 12, 30, 23, 0, 0), DeserealizarSerial.ObtnerXml(xml)[0].fechaVencimiento));
     }
 
     [Fact]

@@ -31,7 +31,7 @@ namespace Evveto.Licencias.Dominio.Aplicacion
 
 					int del = Convert.ToInt32(ser.GetElementsByTagName("diasDeVigencia").Item(0).InnerText);
 					if (del <= 0)
-						serial.fechaVencimiento = Convert.ToDateTime("30/12/1899 23:00:00");
+						serial.fechaVencimiento = new DateTime(1899, 12, 30, 23, 0, 0);
 					else
 						serial.fechaVencimiento = DateTime.Now.AddDays(del);
 

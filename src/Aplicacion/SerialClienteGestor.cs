@@ -47,8 +47,8 @@ namespace Evveto.Licencias.Dominio.Aplicacion
 
 		public void Registrar(SerialClienteEnt obj)
 		{
-			if(obj.fechaVencimiento < Convert.ToDateTime("30/12/1899"))
-				obj.fechaVencimiento= Convert.ToDateTime("30/12/1899");
+			if(obj.fechaVencimiento < new DateTime(1899, 12, 30))
+				obj.fechaVencimiento= new DateTime(1899, 12, 30);
 
 			if (objDbo.ObtenerPorCodigo(obj.serialCodigo).serialCodigo > 0)
 				objDbo.Actualiza(obj);

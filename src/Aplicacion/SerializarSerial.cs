@@ -17,7 +17,7 @@ namespace Evveto.Licencias.Dominio.Aplicacion
 					xml += "   <Serial> " + Environment.NewLine +
 							"       <serialCodigo>" + serial.serialCodigo.ToString() + "</serialCodigo> " + Environment.NewLine +
 							"       <serial>" + serial.serial + "</serial> " + Environment.NewLine +
-							"       <fechaCreacion>" + serial.fechaCreacion.ToString("yyyy/MM/dd hh:mm:ss tt") + "</fechaCreacion> " + Environment.NewLine +
+							"       <fechaCreacion>" + serial.fechaCreacion.ToString("yyyy/MM/dd HH:mm:ss") + "</fechaCreacion> " + Environment.NewLine +
 							"       <cantidadReAsignacion>" + serial.cantidadReAsignacion.ToString() + "</cantidadReAsignacion> " + Environment.NewLine +
 							"       <diasDeVigencia>" + serial.diasDeVigencia.ToString() + "</diasDeVigencia> " + Environment.NewLine +
 							"   </Serial> " + Environment.NewLine;

@@ -13,7 +13,7 @@ namespace Evveto.FrameWork.BaseDeDatos
       SqlConnectionStringBuilder constructor = new SqlConnectionStringBuilder();
       constructor.DataSource = conexion.servidor;
       constructor.InitialCatalog = conexion.baseDeDatos;
-      constructor.PersistSecurityInfo = conexion.seguridadIntegrada;
+      constructor.IntegratedSecurity = conexion.seguridadIntegrada;
       constructor.UserID = conexion.usuario;
       constructor.Password = conexion.password;
       constructor.Encrypt = false;
