@@ -25,13 +25,14 @@ namespace Evveto.Licencias.Pruebas
     }
 
     /// <summary>
-    /// Runs accion under another culture, such as a month-first one, and goes back to es-ES.
+    /// Runs accion under another culture, such as a month-first one, and goes back to the one before.
     /// </summary>
     internal static void En(string nombre, Action accion)
     {
+      CultureInfo anterior = CultureInfo.CurrentCulture;
       CultureInfo.CurrentCulture = new CultureInfo(nombre);
       try { accion(); }
-      finally { CultureInfo.CurrentCulture = new CultureInfo("es-ES"); }
+      finally { CultureInfo.CurrentCulture = anterior; }
     }
   }
 
