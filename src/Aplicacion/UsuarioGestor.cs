@@ -46,7 +46,6 @@ namespace Evveto.Licencias.Dominio.Aplicacion
 
 		public void Registrar(UsuarioEnt obj)
 		{
-			obj.loginPassword = obj.loginPassword;
 			if (obj.usuarioCodigo > 0)
 				objDbo.Actualiza(obj);
 			else
